@@ -104,7 +104,6 @@ public class GamePlay : MonoBehaviour
         Time.timeScale = 1;
         //Getting user setting
         sceneLoaded = false;
-        StartCoroutine(Initializ());
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         soundhandler = transform.GetComponent<soundControll>();
         soundhandler.sound_();
@@ -123,6 +122,7 @@ public class GamePlay : MonoBehaviour
             PlayerPrefs.SetInt("carType", 2);
             even = true;
         }
+        StartCoroutine(Initializ());
 
     }
     void Update()

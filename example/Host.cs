@@ -109,7 +109,7 @@ public static class Host
         }
         Transform vehicle = gp.PlayerVehicle.transform;
         Console.WriteLine("vehicle: " + vehicle.gameObject.name + " at " + vehicle.position + ", velocity " + vehicle.GetComponent<Rigidbody>().velocity);
-        foreach (Transform part in Parts(vehicle).Where(t => t != gp.transform))
+        foreach (Transform part in Parts(vehicle).Except(Parts(gp.transform).Prepend(gp.transform)))
         {
             Console.WriteLine("  part " + part.gameObject.name + " turned " + part.localRotation.eulerAngles);
         }
@@ -120,7 +120,7 @@ public static class Host
         if (gp._Levelprop.activeSelf) { Console.WriteLine("prop: " + gp._Levelprop.name + " at " + gp._Levelprop.transform.position); }
         Console.WriteLine("arrow at " + gp.arrow.transform.localPosition + " facing " + gp.arrow.transform.rotation.eulerAngles);
         CraneControll crane = gp.PlayerVehicle.GetComponent<CraneControll>();
-        Console.WriteLine("main camera " + gp.MainCamera.activeSelf + ", crane camera " + (crane && crane.craneCamera.activeSelf) + ", camChange interactable " + gp.camChange.interactable
+        Console.WriteLine("health " + gp.healthSlider.GetComponent<Slider>().value + ", main camera " + gp.MainCamera.activeSelf + ", crane camera " + (crane && crane.craneCamera.activeSelf) + ", camChange interactable " + gp.camChange.interactable
             + ", sound paused " + AudioListener.pause + ", timeScale " + Time.timeScale);
         Console.WriteLine("prefs: " + string.Join(" ", PlayerPrefs.values.Select(p => p.Key + "=" + p.Value)));
     }
@@ -160,7 +160,7 @@ public static class Host
         gp.task_txt = Obj("task_txt", gp.UI[13]);
         Obj("task", gp.task_txt, typeof(Text), typeof(autotype)).GetComponent<Text>().text = "Lift the load";
         gp.task_txt.SetActive(false);
-        gp.arrow = Obj("arrow", null);
+        gp.arrow = Obj("arrow", root);
         gp.EnemyContainer = Obj("EnemyContainer", null);
         gp.levelPropsPostion = Obj("levelPropsPostion", null);
         gp.levelPropsPostion.transform.localPosition = new Vector3(0, 0, 50);

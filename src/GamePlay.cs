@@ -142,7 +142,7 @@ public class GamePlay : MonoBehaviour
         {
             // The extra-life and extra-time offers ignore Escape, so pausing cannot cover a panel
             // that is waiting for a purchase choice.
-            if (lastUi == 11 || lastUi == 12)
+            if (UI[11].activeSelf || UI[12].activeSelf)
             { return; }
             RandomAd.AdLoaded = false;
             if (!UI[3].activeSelf) {  Pause(); }
@@ -707,8 +707,8 @@ public class GamePlay : MonoBehaviour
     }
 
     /// <summary>
-    /// Every 5 seconds, moves target 1 through each enemy position in turn until all of them have
-    /// been used.
+    /// Every 5 seconds, moves the first target, parkingArea[0], through each enemy position in turn
+    /// until all of them have been used.
     /// </summary>
     public IEnumerator checkPostion()
     {
@@ -716,8 +716,8 @@ public class GamePlay : MonoBehaviour
         yield return new WaitForSeconds(5f);
         if (postionNumber < _EnemyPosition.transform.childCount)
         {
-            parkingArea[1].transform.position = _EnemyPosition.transform.GetChild(postionNumber).transform.position;
-            parkingArea[1].transform.rotation = _EnemyPosition.transform.GetChild(postionNumber).transform.rotation;
+            parkingArea[0].transform.position = _EnemyPosition.transform.GetChild(postionNumber).transform.position;
+            parkingArea[0].transform.rotation = _EnemyPosition.transform.GetChild(postionNumber).transform.rotation;
             postionNumber++;
             StartCoroutine(checkPostion());
         }

@@ -135,7 +135,7 @@ public static class Host
 
     static T Add<T>(string name, GameObject parent) where T : Component
     {
-        return (T)Obj(name, parent, typeof(T)).GetComponent(typeof(T));
+        return Obj(name, parent, typeof(T)).GetComponent<T>();
     }
 
     /// <summary>Builds the play scene as the level designer laid it out, with blank art.</summary>

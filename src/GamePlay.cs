@@ -138,7 +138,7 @@ public class GamePlay : MonoBehaviour
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.Escape) && sceneLoaded && GameStart)
+        if (Input.GetKeyDown(KeyCode.Escape) && sceneLoaded && (GameStart || UI[3].activeSelf))
         {
             // The extra-life and extra-time offers ignore Escape, so pausing cannot cover a panel
             // that is waiting for a purchase choice.

@@ -167,13 +167,13 @@ public class GamePlay : MonoBehaviour
         arrowDistance(0);
         yield return new WaitForSeconds(2);
         var carControll = PlayerVehicle.GetComponent("CarController") as MonoBehaviour;
-        var player_controller = PlayerVehicle.GetComponent("CarAudio") as MonoBehaviour;
-        var player_controller1 = PlayerVehicle.GetComponent("CarUserControl") as MonoBehaviour;
+        var carAudio = PlayerVehicle.GetComponent("CarAudio") as MonoBehaviour;
+        var carUserControl = PlayerVehicle.GetComponent("CarUserControl") as MonoBehaviour;
 
-        var player_controller2 = PlayerVehicle.GetComponent("CarGameplay") as MonoBehaviour;
+        var carGameplay = PlayerVehicle.GetComponent("CarGameplay") as MonoBehaviour;
         carControll.enabled = true;
-        player_controller.enabled = true;
-        player_controller1.enabled = true;
+        carAudio.enabled = true;
+        carUserControl.enabled = true;
         transform.GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("VolumeLevel");
         transform.GetComponent<AudioSource>().enabled = true;
         yield return new WaitForSeconds(1);
@@ -184,7 +184,7 @@ public class GamePlay : MonoBehaviour
 
         ParkingAreaLeft = totalParking;
 
-        player_controller2.enabled = true;
+        carGameplay.enabled = true;
 
         yield return new WaitForSeconds(.5f);
         GameStart = true;
@@ -259,9 +259,9 @@ public class GamePlay : MonoBehaviour
 
     public void arrowDistance(int i)
     {
-        int j = PlayerPrefs.GetInt("carType");
+        int carType = PlayerPrefs.GetInt("carType");
         // Only index 0 of each vehicle's row exists, so callers must pass 0.
-        arrow.transform.localPosition = trollyData.arrowDistance[j - 1][i];
+        arrow.transform.localPosition = trollyData.arrowDistance[carType - 1][i];
     }
 
     public void resetPostion()
@@ -335,11 +335,11 @@ public class GamePlay : MonoBehaviour
             else
             {
                 //spawning parking area
-                GameObject shooped = Instantiate(Enemy_[0], _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][i]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][i]).transform.rotation) as GameObject;
+                GameObject parkingTarget = Instantiate(Enemy_[0], _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][i]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][i]).transform.rotation) as GameObject;
 
-                shooped.transform.parent = EnemyContainer.transform;
-                shooped.SetActive(false);
-                parkingArea[parkingAreaAdded] = shooped;
+                parkingTarget.transform.parent = EnemyContainer.transform;
+                parkingTarget.SetActive(false);
+                parkingArea[parkingAreaAdded] = parkingTarget;
                 parkingAreaAdded++;
             }
         }

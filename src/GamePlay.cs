@@ -252,8 +252,7 @@ public class GamePlay : MonoBehaviour
     {
         // Each successful park adds 500 to the level tally and to the saved "Coin" balance.
         totalCoin += 500;
-        int tempCoin = PlayerPrefs.GetInt("Coin") + 500;
-        PlayerPrefs.SetInt("Coin", tempCoin);
+        PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + 500);
         updateStatus();
     }
 
@@ -335,7 +334,7 @@ public class GamePlay : MonoBehaviour
             else
             {
                 //spawning parking area
-                GameObject parkingTarget = Instantiate(Enemy_[0], _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][i]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][i]).transform.rotation) as GameObject;
+                GameObject parkingTarget = Instantiate(Enemy_[0], _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][i]).transform.position, _EnemyPosition.transform.GetChild(trollyData.levelPath[currentlevel - 1][i]).transform.rotation);
 
                 parkingTarget.transform.parent = EnemyContainer.transform;
                 parkingTarget.SetActive(false);
@@ -362,8 +361,7 @@ public class GamePlay : MonoBehaviour
         timer.currentLevel = currentlevel;
         // Time limit is the table value plus 20 seconds. For example, level 2 with car 1 gives 50
         // + 20 = 70.
-        float tempTimer = trollyData.levelTimer[CarNumber - 1][currentlevel - 1] + 20;
-        timer.timeLeft = (int)tempTimer;
+        timer.timeLeft = trollyData.levelTimer[CarNumber - 1][currentlevel - 1] + 20;
         life = 100;
 
         fps = GameObject.Find("FPS").GetComponent<Text>();
@@ -483,8 +481,7 @@ public class GamePlay : MonoBehaviour
             // 100 coins buy 20 life. Life is not capped at 100, so the slider may be full while
             // life is higher.
             life += 20;
-            int tempCoin = PlayerPrefs.GetInt("Coin");
-            PlayerPrefs.SetInt("Coin", tempCoin - 100);
+            PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - 100);
             Time.timeScale = 1;
             if (lastUi == 9)
             {
@@ -536,8 +533,7 @@ public class GamePlay : MonoBehaviour
         {
             // 100 coins buy 20 more seconds.
             timer.timeLeft += 20;
-            int tempCoin = PlayerPrefs.GetInt("Coin");
-            PlayerPrefs.SetInt("Coin", tempCoin - 100);
+            PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") - 100);
             updateStatus();
             Time.timeScale = 1;
 
@@ -677,13 +673,11 @@ public class GamePlay : MonoBehaviour
         {
             if (CarNumber == 1)
             {
-                int LevelComplete = PlayerPrefs.GetInt("Car1Level");
-                PlayerPrefs.SetInt("Car1Level", LevelComplete + 1);
+                PlayerPrefs.SetInt("Car1Level", PlayerPrefs.GetInt("Car1Level") + 1);
             }
             else if (CarNumber == 2)
             {
-                int LevelComplete = PlayerPrefs.GetInt("Car2Level");
-                PlayerPrefs.SetInt("Car2Level", LevelComplete + 1);
+                PlayerPrefs.SetInt("Car2Level", PlayerPrefs.GetInt("Car2Level") + 1);
             }
         }
 
@@ -695,8 +689,7 @@ public class GamePlay : MonoBehaviour
         }
         else
         {
-            // A new int[1] holds { 0 }, which is the win panel.
-            tempObj = new int[1];
+            tempObj = new int[] { 0 };
             SetActiveItem(tempObj);
             lastUi = 0;
         }
